@@ -1,0 +1,6 @@
+namespace PrimeWebPlugin
+{
+    public class Class1
+    {
+    }
+}
