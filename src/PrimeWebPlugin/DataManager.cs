@@ -77,13 +77,13 @@ namespace PrimeWebPlugin
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
             httpWebRequest.Timeout = -1;
-            var data = new ASCIIEncoding().GetBytes(dataString);
-            var stream = httpWebRequest.GetRequestStream();
-            stream.Write(data, 0, data.Length);
-            stream.Close();
-
             try
             {
+                var data = new ASCIIEncoding().GetBytes(dataString);
+                var stream = httpWebRequest.GetRequestStream();
+                stream.Write(data, 0, data.Length);
+                stream.Close();
+
                 var response = (HttpWebResponse)httpWebRequest.GetResponse();
 
                 String responseString;
@@ -125,13 +125,12 @@ namespace PrimeWebPlugin
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
             httpWebRequest.Timeout = -1;
-            var data = new ASCIIEncoding().GetBytes(dataString);
-            var stream = httpWebRequest.GetRequestStream();
-            stream.Write(data, 0, data.Length);
-            stream.Close();
-
             try
             {
+                var data = new ASCIIEncoding().GetBytes(dataString);
+                var stream = httpWebRequest.GetRequestStream();
+                stream.Write(data, 0, data.Length);
+                stream.Close();
 
                 var response = (HttpWebResponse)httpWebRequest.GetResponse();
 
@@ -174,14 +173,13 @@ namespace PrimeWebPlugin
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
             httpWebRequest.Timeout = -1;
-            var data = new System.Text.ASCIIEncoding().GetBytes(dataString);
-            var stream = httpWebRequest.GetRequestStream();
-            stream.Write(data, 0, data.Length);
-            stream.Close();
-
-
             try
             {
+                var data = new System.Text.ASCIIEncoding().GetBytes(dataString);
+                var stream = httpWebRequest.GetRequestStream();
+                stream.Write(data, 0, data.Length);
+                stream.Close();
+
                 var response = (HttpWebResponse)httpWebRequest.GetResponse();
 
                 String responseString;
@@ -232,7 +230,7 @@ namespace PrimeWebPlugin
                             model.LoggingFunctions.Add(new LoggingFunctionModel()
                             {
                                 Channel = LF.Channel,
-                                Data = LF.Data,
+                                Data = adds.ToList(),
                                 DataType = LF.DataType,
                                 ReadingsType = LF.ReadingsType,
                                 Unit = LF.Unit
