@@ -22,7 +22,8 @@ namespace PrimeWebPlugin.Tests
             DateTime yesterday = DateTime.Today.AddDays(-1);
             Func<DateTime, int, string> reading = (time, interval) => "{\"Time\":\"" + time.ToString("s") + "\",\"Value\":1.5,\"Interval\":" + interval + "}";
             string dataFile = Path.GetTempFileName();
-            File.WriteAllText(dataFile, "[{\"Username\":\"demo\",\"Password\":\"demo123\",\"Sites\":["
+            // The password holds a '-', the separator in cloudcredentials.xml.
+            File.WriteAllText(dataFile, "[{\"Username\":\"demo\",\"Password\":\"demo-123\",\"Sites\":["
                 + "{\"Sitename\":\"North\",\"Serial\":1001,\"LoggingFunctions\":[{\"Channel\":1,\"Data\":["
                 + reading(yesterday, 15) + "," + reading(yesterday.AddMinutes(15), 15) + "," + reading(yesterday.AddHours(1), 60) + "]}]},"
                 + "{\"Sitename\":\"South\",\"Serial\":1002,\"LoggingFunctions\":[{\"Channel\":1,\"Data\":[" + reading(yesterday.AddDays(-9), 15) + "]}]}]}]");
@@ -49,7 +50,7 @@ namespace PrimeWebPlugin.Tests
             ClickToolbarButton(host);
             PrimeWebLoginForm form = (PrimeWebLoginForm)host.OwnedForms.Last();
             form.txtUsername.Text = "demo";
-            form.txtPassword.Text = "demo123";
+            form.txtPassword.Text = "demo-123";
             return form;
         }
 
@@ -83,7 +84,7 @@ namespace PrimeWebPlugin.Tests
             form.btnLogin.PerformClick();
             Assert.Equal("Invalid user name or password.", form.lblStatus.Text);
 
-            form.txtPassword.Text = "demo123";
+            form.txtPassword.Text = "demo-123";
             form.btnLogin.PerformClick();
             Assert.Equal(new[] { "North (1001)", "South (1002)" }, form.lstLoggers.Items.Cast<string>());
 

@@ -1,6 +1,7 @@
 using System;
 using DalleRex.CommonData;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using DalleRex.PlugIn;
@@ -24,7 +25,7 @@ namespace PrimeWebPlugin
         Thread threadDownload;
         public void Download(object state)
         {
-            if (threadDownload != null && !threadDownload.IsAlive)
+            if (threadDownload != null && threadDownload.IsAlive)
                 threadDownload.Abort();
 
             threadDownload = new Thread(do_download);
@@ -43,15 +44,15 @@ namespace PrimeWebPlugin
             if (File.Exists(credentialsPath))
             {
                 string readText = File.ReadAllText(credentialsPath);
-                if (readText != "" && readText != null)
+                if (readText != "" && readText != null && readText.Contains("-"))
                 {
-                    string[] characters = readText.Split(new char[1] { '-' });
+                    string[] characters = readText.Split(new char[1] { '-' }, 2);
                     model.Username = characters[0];
                     model.Password = characters[1];
                     DateTime yesterday = DateTime.Now.AddDays(-1);
                     DateTime startOfDay = new DateTime(yesterday.Year, yesterday.Month, yesterday.Day, 0, 0, 0);
-                    model.StartDate = startOfDay.ToString("dd/MM/yyyy HH:mm:ss");
-                    model.EndDate = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss");
+                    model.StartDate = startOfDay.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                    model.EndDate = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                 }
             }
 

@@ -79,7 +79,7 @@ namespace PrimeWebPlugin
             httpWebRequest.Timeout = -1;
             try
             {
-                var data = new ASCIIEncoding().GetBytes(dataString);
+                var data = new UTF8Encoding().GetBytes(dataString);
                 var stream = httpWebRequest.GetRequestStream();
                 stream.Write(data, 0, data.Length);
                 stream.Close();
@@ -110,7 +110,7 @@ namespace PrimeWebPlugin
             {
                 Console.WriteLine(ex.Message);
             }
-            return new List<XilogSiteModel>();
+            return null;
         }
 
         public static AuthenticationModel GetLoggers(XilogUserModel model)
@@ -127,7 +127,7 @@ namespace PrimeWebPlugin
             httpWebRequest.Timeout = -1;
             try
             {
-                var data = new ASCIIEncoding().GetBytes(dataString);
+                var data = new UTF8Encoding().GetBytes(dataString);
                 var stream = httpWebRequest.GetRequestStream();
                 stream.Write(data, 0, data.Length);
                 stream.Close();
@@ -175,7 +175,7 @@ namespace PrimeWebPlugin
             httpWebRequest.Timeout = -1;
             try
             {
-                var data = new System.Text.ASCIIEncoding().GetBytes(dataString);
+                var data = new System.Text.UTF8Encoding().GetBytes(dataString);
                 var stream = httpWebRequest.GetRequestStream();
                 stream.Write(data, 0, data.Length);
                 stream.Close();

@@ -4,6 +4,7 @@ using DalleRex.PlugIn;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -138,8 +139,8 @@ namespace PrimeWebPlugin
             XilogDataModel model = new XilogDataModel();
             model.Username = txtUsername.Text;
             model.Password = txtPassword.Text;
-            model.StartDate = dtpFrom.Value.ToString("dd/MM/yyyy HH:mm:ss");
-            model.EndDate = dtpTo.Value.ToString("dd/MM/yyyy HH:mm:ss");
+            model.StartDate = dtpFrom.Value.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+            model.EndDate = dtpTo.Value.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             foreach (int index in lstLoggers.CheckedIndices)
             {
                 model.Loggers.Add(m_loggers[index]);
