@@ -25,7 +25,7 @@ namespace FtpPlugin
         PWToolBar m_Toolbar = null;
         PWToolBar[] m_ToolbarContainer;
 
-        private System.Windows.Forms.ToolStripButton btnCheckMessages;
+        private System.Windows.Forms.ToolStripButton btnPrimeWebDownload;
         private bool m_IsDevMode;
 
         public bool IsDevMode
@@ -40,14 +40,14 @@ namespace FtpPlugin
         {
             if (m_Toolbar == null)
             {
-                btnCheckMessages = new System.Windows.Forms.ToolStripButton();
-                btnCheckMessages.ImageIndex = 0;
-                btnCheckMessages.ToolTipText = "Primeweb download";
+                btnPrimeWebDownload = new System.Windows.Forms.ToolStripButton();
+                btnPrimeWebDownload.ImageIndex = 0;
+                btnPrimeWebDownload.ToolTipText = "Primeweb download";
 
                 m_Toolbar = new PWToolBar();
                 m_Toolbar.Width = 100;
                 m_Toolbar.Name = "PrimeWebDownloadBar";
-                m_Toolbar.Items.Add(btnCheckMessages);
+                m_Toolbar.Items.Add(btnPrimeWebDownload);
                 m_Toolbar.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
                 m_Toolbar.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.m_Toolbar_ItemClicked);
                 m_Toolbar.ImageList = m_ImageList;
@@ -117,7 +117,6 @@ namespace FtpPlugin
         {
             bool bRet = false;
 
-            var argIn = (object)Cmd.ArgIn;
             switch (Cmd.Cmd.ToLower())
             {
                 case "postinitall":
