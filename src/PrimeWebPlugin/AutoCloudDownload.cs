@@ -46,9 +46,9 @@ namespace PrimeWebPlugin
                 string readText = File.ReadAllText(credentialsPath);
                 if (readText != "" && readText != null && readText.Contains("-"))
                 {
-                    string[] characters = readText.Split(new char[1] { '-' }, 2);
-                    model.Username = characters[0];
-                    model.Password = characters[1];
+                    string[] credentials = readText.Split(new char[1] { '-' }, 2);
+                    model.Username = credentials[0];
+                    model.Password = credentials[1];
                     DateTime yesterday = DateTime.Now.AddDays(-1);
                     DateTime startOfDay = new DateTime(yesterday.Year, yesterday.Month, yesterday.Day, 0, 0, 0);
                     model.StartDate = startOfDay.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);

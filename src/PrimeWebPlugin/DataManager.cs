@@ -224,13 +224,13 @@ namespace PrimeWebPlugin
                 {
                     if (LF.Data.Count > 0)
                     {
-                        var addtodict = LF.Data.GroupBy(p => p.Interval);
-                        foreach (var adds in addtodict)
+                        var intervalGroups = LF.Data.GroupBy(p => p.Interval);
+                        foreach (var intervalGroup in intervalGroups)
                         {
                             model.LoggingFunctions.Add(new LoggingFunctionModel()
                             {
                                 Channel = LF.Channel,
-                                Data = adds.ToList(),
+                                Data = intervalGroup.ToList(),
                                 DataType = LF.DataType,
                                 ReadingsType = LF.ReadingsType,
                                 Unit = LF.Unit
