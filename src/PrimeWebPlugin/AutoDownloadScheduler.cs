@@ -96,10 +96,10 @@ namespace PrimeWebPlugin
         public void StopAllScheduledDownloads()
         {
             if (dailyTimer != null)
-                dailyTimer.Change(-1, -1);
+                dailyTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
             if (hourlyTimer != null)
-                hourlyTimer.Change(-1, -1);
+                hourlyTimer.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
 

@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Web.Script.Serialization;
 using System.Dynamic;
 
@@ -68,7 +69,7 @@ namespace PrimeWebPlugin
     {
         public static List<XilogSiteModel> GetSites(XilogDataModel model)
         {
-            string dataString = new JavaScriptSerializer().Serialize(model).ToString();
+            string dataString = new JavaScriptSerializer().Serialize(model);
 
             //Configure the webrequest
             var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://api.valmebex.com/api/xilog/getdata");
@@ -76,7 +77,7 @@ namespace PrimeWebPlugin
             httpWebRequest.Accept = "application/json";
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
-            httpWebRequest.Timeout = -1;
+            httpWebRequest.Timeout = Timeout.Infinite;
             try
             {
                 var data = new UTF8Encoding().GetBytes(dataString);
@@ -116,7 +117,7 @@ namespace PrimeWebPlugin
         public static AuthenticationModel GetLoggers(XilogUserModel model)
         {
 
-            string dataString = new JavaScriptSerializer().Serialize(model).ToString();
+            string dataString = new JavaScriptSerializer().Serialize(model);
 
             //Configure the webrequest
             var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://api.valmebex.com/api/xilog/getloggers");
@@ -124,7 +125,7 @@ namespace PrimeWebPlugin
             httpWebRequest.Accept = "application/json";
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
-            httpWebRequest.Timeout = -1;
+            httpWebRequest.Timeout = Timeout.Infinite;
             try
             {
                 var data = new UTF8Encoding().GetBytes(dataString);
@@ -164,7 +165,7 @@ namespace PrimeWebPlugin
 
         public static XilogSitesWithLF GetDataForLoggers(XilogDataModel model)
         {
-            string dataString = new JavaScriptSerializer().Serialize(model).ToString();
+            string dataString = new JavaScriptSerializer().Serialize(model);
             //Configure the webrequest
             var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://access.valmebex.com/api/xilog/getdataforloggers");
 
@@ -172,7 +173,7 @@ namespace PrimeWebPlugin
             httpWebRequest.Accept = "application/json";
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
-            httpWebRequest.Timeout = -1;
+            httpWebRequest.Timeout = Timeout.Infinite;
             try
             {
                 var data = new System.Text.UTF8Encoding().GetBytes(dataString);
